@@ -1,0 +1,17 @@
+namespace BRIVONOR.Toolchain.Extension.Services.RemoteDebug.Data
+{
+    //开启服务
+    [ProtoBuf.ProtoContract]
+    public class StartProcessS : ProtoBuf.IExtensible
+    {
+        private ProtoBuf.IExtension __pbn__extensionData;
+
+        ProtoBuf.IExtension ProtoBuf.IExtensible.GetExtensionObject(bool createIfMissing)
+        {
+            return ProtoBuf.Extensible.GetExtensionObject(ref __pbn__extensionData, createIfMissing);
+        }
+
+        [ProtoBuf.ProtoMemberAttribute(1, IsRequired = true)]
+        public int servicesId { get; set; }
+    }
+}

@@ -1,0 +1,13 @@
+namespace CommPlugin.Data
+{
+    // Stand-in for the host's error answer.
+    [ProtoBuf.ProtoContract]
+    public class UIErrorMessageR
+    {
+        [ProtoBuf.ProtoMember(1)]
+        public int errorCode { get; set; }
+
+        [ProtoBuf.ProtoMember(2)]
+        public string errorStr { get; set; }
+    }
+}

@@ -1,0 +1,22 @@
+namespace CommPlugin.Data
+{
+    // Stand-in for the host's answer envelope.
+    [ProtoBuf.ProtoContract]
+    public class UIResponse
+    {
+        [ProtoBuf.ProtoMember(1)]
+        public int serviceId { get; set; }
+
+        [ProtoBuf.ProtoMember(2)]
+        public int functionId { get; set; }
+
+        [ProtoBuf.ProtoMember(3)]
+        public int messageId { get; set; }
+
+        [ProtoBuf.ProtoMember(4)]
+        public byte[] Data { get; set; }
+
+        [ProtoBuf.ProtoMember(5)]
+        public bool isSuccess { get; set; }
+    }
+}

@@ -1,0 +1,10 @@
+namespace CommPlugin
+{
+    // Stand-in for the host's plug-in registration contract.
+    public interface IComponentConfig
+    {
+        string ComponentName { get; }
+        string ComponentVersion { get; }
+        void ComponentRegister(IAppContext context, out Service component);
+    }
+}

@@ -1,0 +1,14 @@
+#!/bin/bash
+# Stand-in for the board's SSH side (a device): Debian's openssh-server on 127.0.0.1:22 with a
+# password login (user "board", password "board"), and sshpass for the service's scp. Run as root;
+# safe to run twice.
+set -e
+if [ ! -x /usr/sbin/sshd ] || [ ! -x /usr/bin/sshpass ]; then
+    apt-get update -q
+    DEBIAN_FRONTEND=noninteractive apt-get install -y -q openssh-server sshpass
+fi
+id board >/dev/null 2>&1 || useradd -m -s /bin/bash board
+echo board:board | chpasswd
+mkdir -p /run/sshd
+ssh-keygen -A
+pgrep -x sshd >/dev/null || /usr/sbin/sshd -o ListenAddress=127.0.0.1 -o PasswordAuthentication=yes
