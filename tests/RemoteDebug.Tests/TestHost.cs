@@ -38,9 +38,9 @@ namespace RemoteDebug.Tests
             return WaitFor(functionId);
         }
 
-        public UIResponse WaitFor(int functionId)
+        public UIResponse WaitFor(int functionId, int seconds = 15)
         {
-            while (_answers.TryTake(out var answer, TimeSpan.FromSeconds(15)))
+            while (_answers.TryTake(out var answer, TimeSpan.FromSeconds(seconds)))
             {
                 if (answer.functionId == functionId)
                 {
