@@ -1,3 +1,6 @@
+// Stand-in for the board's debug agent (a device): a TCP server on 127.0.0.1 and the ServerPort of
+// config.json. It answers each framed UIRequest with a framed UIResponse, runs the debug tasks as
+// real processes (no gdbserver), and hands their stdout lines to the output polls.
 using System;
 using System.Collections.Concurrent;
 using System.Collections.Generic;
@@ -16,9 +19,6 @@ using ProtoBuf;
 
 namespace Agent
 {
-    // Stand-in for the board's debug agent (a device): a TCP server on 127.0.0.1 and the ServerPort of
-    // config.json. It answers each framed UIRequest with a framed UIResponse, runs the debug tasks as
-    // real processes (no gdbserver), and hands their stdout lines to the output polls.
     public class DebugAgent
     {
         private readonly ConcurrentDictionary<int, Process> _tasks = new ConcurrentDictionary<int, Process>();

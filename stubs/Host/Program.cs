@@ -1,3 +1,5 @@
+// Stand-in for the host program: it registers RemoteDebugService, prints each answer, and hands it
+// one request a line: "functionId DataTypeName {json}", or the functionId alone when it takes no data.
 using System;
 using System.IO;
 using System.Text.Json;
@@ -8,8 +10,6 @@ using CommPlugin.Data;
 
 namespace Host
 {
-    // Stand-in for the host program: it registers RemoteDebugService, prints each answer, and hands it
-    // one request a line: "functionId DataTypeName {json}", or the functionId alone when it takes no data.
     public static class Program
     {
         public static void Main()

@@ -1,9 +1,9 @@
+// Stand-in for the host's assembly helpers.
 using System.IO;
 using System.Reflection;
 
 namespace CommPlugin
 {
-    // Stand-in for the host's assembly helpers.
     public static class AssemblyUtil
     {
         public static string GetCurrentVersion()

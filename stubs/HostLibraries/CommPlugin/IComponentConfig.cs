@@ -1,6 +1,6 @@
+// Stand-in for the host's plug-in registration contract.
 namespace CommPlugin
 {
-    // Stand-in for the host's plug-in registration contract.
     public interface IComponentConfig
     {
         string ComponentName { get; }

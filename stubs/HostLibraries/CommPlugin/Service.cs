@@ -1,10 +1,10 @@
+// Stand-in for the host's plug-in service base: the host sets DataBackEvent to take the answers,
+// hands requests to Request, and calls Open and Close.
 using System;
 using CommPlugin.Data;
 
 namespace CommPlugin
 {
-    // Stand-in for the host's plug-in service base: the host sets DataBackEvent to take the answers,
-    // hands requests to Request, and calls Open and Close.
     public abstract class Service
     {
         public Action<object, UIResponse> DataBackEvent;

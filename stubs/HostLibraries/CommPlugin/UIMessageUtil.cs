@@ -1,9 +1,9 @@
+// Stand-in for the host's message packing helpers.
 using System.IO;
 using CommPlugin.Data;
 
 namespace CommPlugin
 {
-    // Stand-in for the host's message packing helpers.
     public static class UIMessageUtil
     {
         public static byte[] PackRequest(int serviceId, int functionId, int messageId, byte[] data)

@@ -1,6 +1,6 @@
+// Stand-in for the host's error answer.
 namespace CommPlugin.Data
 {
-    // Stand-in for the host's error answer.
     [ProtoBuf.ProtoContract]
     public class UIErrorMessageR
     {

@@ -1,6 +1,6 @@
+// Stand-in for the host's request envelope.
 namespace CommPlugin.Data
 {
-    // Stand-in for the host's request envelope.
     [ProtoBuf.ProtoContract]
     public class UIRequest
     {

@@ -1,6 +1,6 @@
+// Stand-in for the host's answer envelope.
 namespace CommPlugin.Data
 {
-    // Stand-in for the host's answer envelope.
     [ProtoBuf.ProtoContract]
     public class UIResponse
     {

@@ -1,6 +1,6 @@
+// Stand-in for the host's connection base: frames in, frames out.
 namespace BRIVONOR.Toolchain.IO
 {
-    // Stand-in for the host's connection base: frames in, frames out.
     public abstract class Connecter
     {
         public delegate void DataReceived(object sender, byte[] data);

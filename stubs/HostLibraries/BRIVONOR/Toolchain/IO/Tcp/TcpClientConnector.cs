@@ -1,3 +1,6 @@
+// Stand-in for the host's TCP client: each message is one frame (a 4-byte little-endian length,
+// then its bytes); "connected" and "disconnect" are raised when the connection opens and ends;
+// the heart packets are sent again every second, the connect packet after each connect.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -7,9 +10,6 @@ using System.Threading;
 
 namespace BRIVONOR.Toolchain.IO.Tcp
 {
-    // Stand-in for the host's TCP client: each message is one frame (a 4-byte little-endian length,
-    // then its bytes); "connected" and "disconnect" are raised when the connection opens and ends;
-    // the heart packets are sent again every second, the connect packet after each connect.
     public class TcpClientConnector : Connecter
     {
         private readonly object _lock = new object();
