@@ -32,7 +32,7 @@ namespace BRIVONOR.Toolchain.Extension.Services.RemoteDebug.Handlers
         }
 
         private GlobalConfiguration _globalConfiguration;
-        private bool _danbanStatus;
+        private volatile bool _danbanStatus;
         
         private void TcpReceivedEvent( object sender, byte[] data)
         {
@@ -257,6 +257,7 @@ namespace BRIVONOR.Toolchain.Extension.Services.RemoteDebug.Handlers
 
                 return;
             }          
+            _danbanStatus = false;
             if (!_connector.Init(_globalConfiguration.ServerIp, _globalConfiguration.ServerPort))
             {
                 Console.WriteLine("error connect server!!!");
@@ -328,8 +329,7 @@ namespace BRIVONOR.Toolchain.Extension.Services.RemoteDebug.Handlers
             string strOutput = "";
             string strOutError = "";
             string isSucc = "";
-            CommandUtil.RunCmdAndWait2(message.CompileCommand, message.Path,ref strOutput, ref strOutError);
-            CommandUtil.RunCmdAndWait2("echo $?", message.Path, ref strOutput, ref isSucc);
+            isSucc = CommandUtil.RunCmdAndWait2(message.CompileCommand, message.Path,ref strOutput, ref strOutError).ToString();
             
             if (isSucc.Equals("0"))
             {
@@ -455,7 +455,6 @@ namespace BRIVONOR.Toolchain.Extension.Services.RemoteDebug.Handlers
             ProtoBuf.Serializer.Serialize<StopDebugTaskS>(tt,stopDebugTaskS);
             var data = UIMessageUtil.PackRequest(7, 4, 0,  tt.ToArray());
             _connector?.SendData(data);
-            _connector?.Close();
             _logger.Info("发送停止");
             
             
@@ -465,6 +464,7 @@ namespace BRIVONOR.Toolchain.Extension.Services.RemoteDebug.Handlers
         public void BackStopDebug(UIRequest request, UIResponse back)
         {
             _service?.DataBackEvent(this,UIMessageUtil.PackResponse(request,back.isSuccess, new byte[]{0xAA}));
+            _connector?.Close();
             _logger.Info($"停止调试pid:{_pid}");
         }
      

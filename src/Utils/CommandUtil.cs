@@ -9,7 +9,7 @@ namespace BRIVONOR.Toolchain.Extension.Services.RemoteDebug.Utils
             RunCmdAndWait2(cmd, "", ref output, ref error);
         }
 
-        public static void RunCmdAndWait2(string cmd, string workingDir, ref string output, ref string error)
+        public static int RunCmdAndWait2(string cmd, string workingDir, ref string output, ref string error)
         {
             var info = new ProcessStartInfo("/bin/bash")
             {
@@ -22,6 +22,7 @@ namespace BRIVONOR.Toolchain.Extension.Services.RemoteDebug.Utils
             output = process.StandardOutput.ReadToEnd();
             error = errorTask.Result;
             process.WaitForExit();
+            return process.ExitCode;
         }
     }
 }

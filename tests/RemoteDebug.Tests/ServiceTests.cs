@@ -42,6 +42,8 @@ namespace RemoteDebug.Tests
             var built = host.Request(1, new CompileCommandS { CompileCommand = "printf built > out.txt", Path = dir });
             Assert.Equal(new byte[] { 0xAA }, built.Data);
             Assert.Equal("built", File.ReadAllText(Path.Combine(dir, "out.txt")));
+            var warned = host.Request(1, new CompileCommandS { CompileCommand = "echo 'warning: unused variable' >&2", Path = dir });
+            Assert.Equal(new byte[] { 0xAA }, warned.Data);
             var failed = host.Request(1, new CompileCommandS { CompileCommand = "cat missing.c", Path = dir });
             Assert.Equal(-3007, TestHost.ErrorCode(failed));
             Assert.Contains("missing.c", DataUtil.ProtoBufDeserialize<UIErrorMessageR>(failed.Data).errorStr);
