@@ -147,11 +147,11 @@ namespace BRIVONOR.Toolchain.Extension.Services.RemoteDebug.Handlers
           
             _logger.Info("Received Client Request " + request.ToString());
             _uirequest = request;
-            var messageType1 = (DebugMessageType)request.functionId;
+            var messageType = (DebugMessageType)request.functionId;
 
             try
             {
-                switch (messageType1)
+                switch (messageType)
                 {
                     case DebugMessageType.CompileCommand:
                     {
@@ -213,12 +213,12 @@ namespace BRIVONOR.Toolchain.Extension.Services.RemoteDebug.Handlers
         public void DoDebugTaskInput(UIRequest request)
         {
             var message = DataUtil.ProtoBufDeserialize<DebugInputS>(request.Data);
-            DebugTaskIuputS _static = new DebugTaskIuputS();
-            _static.inputLine=message.inputLine;
-            _static.servicesId=7;
-            _static.taskPid = _pid;
+            DebugTaskIuputS debugTaskIuputS = new DebugTaskIuputS();
+            debugTaskIuputS.inputLine=message.inputLine;
+            debugTaskIuputS.servicesId=7;
+            debugTaskIuputS.taskPid = _pid;
             var tt = new System.IO.MemoryStream();
-            ProtoBuf.Serializer.Serialize<DebugTaskIuputS>(tt,_static);
+            ProtoBuf.Serializer.Serialize<DebugTaskIuputS>(tt,debugTaskIuputS);
             _logger.Info("输入inputline:"+message.inputLine+"serverid:"+7.ToString()+ " pid:"+_pid.ToString()); 
             var data = UIMessageUtil.PackRequest(7, 7, 0,  tt.ToArray());
             if (!_connector.SendData(data)) 
@@ -229,12 +229,12 @@ namespace BRIVONOR.Toolchain.Extension.Services.RemoteDebug.Handlers
         public void DoStartDebugPid(UIRequest request)
         {
             var message = DataUtil.ProtoBufDeserialize<StartDebugPidS>(request.Data);
-            StartDebugTaskPidS checkTargetFileS = new StartDebugTaskPidS();
-            checkTargetFileS.clientIp=message.clientIp;    
-            checkTargetFileS.Port = message.Port;
-            checkTargetFileS.targetPid = message.targetPid;
+            StartDebugTaskPidS startDebugTaskPidS = new StartDebugTaskPidS();
+            startDebugTaskPidS.clientIp=message.clientIp;    
+            startDebugTaskPidS.Port = message.Port;
+            startDebugTaskPidS.targetPid = message.targetPid;
             MemoryStream tt = new System.IO.MemoryStream();
-            ProtoBuf.Serializer.Serialize<StartDebugTaskPidS>(tt,checkTargetFileS);
+            ProtoBuf.Serializer.Serialize<StartDebugTaskPidS>(tt,startDebugTaskPidS);
             var data =  UIMessageUtil.PackRequest(7, 5, 0, tt.ToArray());
             _connector.SendData(data);
             
@@ -384,18 +384,18 @@ namespace BRIVONOR.Toolchain.Extension.Services.RemoteDebug.Handlers
                 string output = "";
                 string stroutError = "";
                 string cmd = "";
-                string ps = System.AppDomain.CurrentDomain.SetupInformation.ApplicationBase;
-                Console.WriteLine("路径:" + ps);
+                string applicationBase = System.AppDomain.CurrentDomain.SetupInformation.ApplicationBase;
+                Console.WriteLine("路径:" + applicationBase);
                 foreach (var t in message.Files)
                 {
                     if (_globalConfiguration.PassWord.Equals(""))
                     {
-                        cmd = ps + "/Meta/remotedebug/sshpass -p " + "''" + $" scp -o StrictHostKeyChecking=no " + QuoteShellArg(t.LocalPath) + " " +
+                        cmd = applicationBase + "/Meta/remotedebug/sshpass -p " + "''" + $" scp -o StrictHostKeyChecking=no " + QuoteShellArg(t.LocalPath) + " " +
                               QuoteShellArg(_globalConfiguration.UserName + "@" + _globalConfiguration.ServerIp + ":" + t.BoardPath);
                     }
                     else
                     {
-                        cmd = ps + "/Meta/remotedebug/sshpass -p " + QuoteShellArg(_globalConfiguration.PassWord) + $" scp -o StrictHostKeyChecking=no "  + QuoteShellArg(t.LocalPath) + " " +
+                        cmd = applicationBase + "/Meta/remotedebug/sshpass -p " + QuoteShellArg(_globalConfiguration.PassWord) + $" scp -o StrictHostKeyChecking=no "  + QuoteShellArg(t.LocalPath) + " " +
                               QuoteShellArg(_globalConfiguration.UserName + "@" + _globalConfiguration.ServerIp + ":" + t.BoardPath);
                     }
                     string maskedCmd = _globalConfiguration.PassWord.Equals("")
@@ -474,13 +474,13 @@ namespace BRIVONOR.Toolchain.Extension.Services.RemoteDebug.Handlers
            if (back.isSuccess)
            {
                Console.WriteLine("校验成功");
-               StartDebugTaskS startDebugS = new StartDebugTaskS();
-               startDebugS.clientIp=_startParam.ServerIp;
-               startDebugS.Port=_startParam.Port;
-               startDebugS.targetFile=_startParam.BoardFilePath;
-               startDebugS.Parameter = _startParam.ParamerStr;
+               StartDebugTaskS startDebugTaskS = new StartDebugTaskS();
+               startDebugTaskS.clientIp=_startParam.ServerIp;
+               startDebugTaskS.Port=_startParam.Port;
+               startDebugTaskS.targetFile=_startParam.BoardFilePath;
+               startDebugTaskS.Parameter = _startParam.ParamerStr;
                MemoryStream tt = new System.IO.MemoryStream();
-               ProtoBuf.Serializer.Serialize<StartDebugTaskS>(tt,startDebugS);
+               ProtoBuf.Serializer.Serialize<StartDebugTaskS>(tt,startDebugTaskS);
                var data = UIMessageUtil.PackRequest(7,1, 0,  tt.ToArray());
                _connector.SendData(data);
            }
@@ -517,11 +517,11 @@ namespace BRIVONOR.Toolchain.Extension.Services.RemoteDebug.Handlers
             Console.WriteLine("进入等到开起任务后的心跳....");
             if (back.isSuccess)
             {
-                var message1 = DataUtil.ProtoBufDeserialize<StartDebugTaskR>(back.Data);
+                var message = DataUtil.ProtoBufDeserialize<StartDebugTaskR>(back.Data);
                 DebugTaskStatusS debugTaskRunning = new DebugTaskStatusS();
-                debugTaskRunning.Pid=message1.Pid;
+                debugTaskRunning.Pid=message.Pid;
                 debugTaskRunning.servicesId = 7;
-                _pid = message1.Pid;
+                _pid = message.Pid;
                 
                 SendTaskOutput();
                 
@@ -546,11 +546,11 @@ namespace BRIVONOR.Toolchain.Extension.Services.RemoteDebug.Handlers
         {
             if (back.isSuccess)
             {
-                var message1 = DataUtil.ProtoBufDeserialize<StartDebugTaskPidR>(back.Data);
+                var message = DataUtil.ProtoBufDeserialize<StartDebugTaskPidR>(back.Data);
                 DebugTaskStatusS debugTaskRunning = new DebugTaskStatusS();
-                debugTaskRunning.Pid=message1.Pid;
+                debugTaskRunning.Pid=message.Pid;
                 debugTaskRunning.servicesId = 7;
-                _pid = message1.Pid;
+                _pid = message.Pid;
                 SendTaskOutput();
                 var tt = new System.IO.MemoryStream();
                 ProtoBuf.Serializer.Serialize<DebugTaskStatusS>(tt,debugTaskRunning);
