@@ -94,7 +94,7 @@ namespace BRIVONOR.Toolchain.Extension.Services.RemoteDebug.Handlers
                     case ControllerMessageType.DebugTaskStatus:
                     {
                         re.functionId = 7;
-                        BackDebugStatu(re,res );
+                        BackDebugStatus(re,res );
                         break;
                     }
                     case ControllerMessageType.StartDebugTaskPid:
@@ -155,7 +155,7 @@ namespace BRIVONOR.Toolchain.Extension.Services.RemoteDebug.Handlers
                 {
                     case DebugMessageType.CompileCommand:
                     {
-                        DoComplieCommand(request);
+                        DoCompileCommand(request);
                         break;
                     }
                     case DebugMessageType.SendFiles:
@@ -213,12 +213,12 @@ namespace BRIVONOR.Toolchain.Extension.Services.RemoteDebug.Handlers
         public void DoDebugTaskInput(UIRequest request)
         {
             var message = DataUtil.ProtoBufDeserialize<DebugInputS>(request.Data);
-            DebugTaskIuputS debugTaskIuputS = new DebugTaskIuputS();
-            debugTaskIuputS.inputLine=message.inputLine;
-            debugTaskIuputS.servicesId=7;
-            debugTaskIuputS.taskPid = _pid;
+            DebugTaskInputS debugTaskInputS = new DebugTaskInputS();
+            debugTaskInputS.inputLine=message.inputLine;
+            debugTaskInputS.servicesId=7;
+            debugTaskInputS.taskPid = _pid;
             var tt = new System.IO.MemoryStream();
-            ProtoBuf.Serializer.Serialize<DebugTaskIuputS>(tt,debugTaskIuputS);
+            ProtoBuf.Serializer.Serialize<DebugTaskInputS>(tt,debugTaskInputS);
             _logger.Info("输入inputline:"+message.inputLine+"serverid:"+7.ToString()+ " pid:"+_pid.ToString()); 
             var data = UIMessageUtil.PackRequest(7, 7, 0,  tt.ToArray());
             if (!_connector.SendData(data)) 
@@ -322,7 +322,7 @@ namespace BRIVONOR.Toolchain.Extension.Services.RemoteDebug.Handlers
                 UIMessageUtil.PackResponse(request,
                     true, data));
         }
-        public void DoComplieCommand(UIRequest request)
+        public void DoCompileCommand(UIRequest request)
         {
             var message = DataUtil.ProtoBufDeserialize<CompileCommandS>(request.Data);
 
@@ -492,7 +492,7 @@ namespace BRIVONOR.Toolchain.Extension.Services.RemoteDebug.Handlers
            }
         }
 
-        public void BackDebugStatu(UIRequest request, UIResponse back)
+        public void BackDebugStatus(UIRequest request, UIResponse back)
         {
             if (!back.isSuccess)
             {

@@ -135,7 +135,7 @@ namespace Agent
                 }
                 case ControllerMessageType.DebugTaskInput:
                 {
-                    var input = DataUtil.ProtoBufDeserialize<DebugTaskIuputS>(request.Data);
+                    var input = DataUtil.ProtoBufDeserialize<DebugTaskInputS>(request.Data);
                     if (_tasks.TryGetValue(input.taskPid, out var task))
                     {
                         task.StandardInput.WriteLine(input.inputLine);

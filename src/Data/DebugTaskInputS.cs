@@ -2,7 +2,7 @@ namespace BRIVONOR.Toolchain.Extension.Services.RemoteDebug.Data
 {
     //调试输入
     [ProtoBuf.ProtoContract]
-    public class DebugTaskIuputS : ProtoBuf.IExtensible
+    public class DebugTaskInputS : ProtoBuf.IExtensible
     {
         private ProtoBuf.IExtension __pbn__extensionData;
 
