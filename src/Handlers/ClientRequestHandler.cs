@@ -51,8 +51,7 @@ namespace BRIVONOR.Toolchain.Extension.Services.RemoteDebug.Handlers
             
             try
             {
-                string str = Encoding.Default.GetString(data);
-                Console.WriteLine(str);
+                Console.WriteLine(result);
                 res = ProtoBuf.Serializer.Deserialize<UIResponse>(new MemoryStream(data));
             
                 re.functionId = res.functionId;
@@ -328,10 +327,9 @@ namespace BRIVONOR.Toolchain.Extension.Services.RemoteDebug.Handlers
 
             string strOutput = "";
             string strOutError = "";
-            string isSucc = "";
-            isSucc = CommandUtil.RunCmdAndWait2(message.CompileCommand, message.Path,ref strOutput, ref strOutError).ToString();
+            int exitCode = CommandUtil.RunCmdAndWait2(message.CompileCommand, message.Path,ref strOutput, ref strOutError);
             
-            if (isSucc.Equals("0"))
+            if (exitCode == 0)
             {
                 _service?.DataBackEvent(this,
                     UIMessageUtil.PackResponse(request,
@@ -417,7 +415,7 @@ namespace BRIVONOR.Toolchain.Extension.Services.RemoteDebug.Handlers
             }
             catch (Exception e)
             {
-                Console.WriteLine("上传异常:"+e.Message.ToString());
+                Console.WriteLine("上传异常:"+e.Message);
                 _service?.DataBackEvent(this,
                     UIMessageUtil.PackResponse(request,
                      false, UIMessageUtil.PackErrorMessage(-3009,"send file failed")));
