@@ -74,19 +74,19 @@ namespace BRIVONOR.Toolchain.Extension.Services.RemoteDebug.Handlers
                 {
                     case ControllerMessageType.StartDebugTask:
                     {
-                        re.functionId = 3;
+                        re.functionId = (int)DebugMessageType.StartDebug;
                        BackStartDebug(re,res );
                        break;
                     }
                     case ControllerMessageType.StopDebugTask:
                     {
-                        re.functionId = 4;
+                        re.functionId = (int)DebugMessageType.StopDebug;
                         BackStopDebug(re,res );
                         break;
                     }
                     case ControllerMessageType.CheckTargetFile:
                     {
-                        re.functionId = 3;
+                        re.functionId = (int)DebugMessageType.StartDebug;
                         BackCheckTargetFile(re,res );
                         break;
                     }
@@ -98,7 +98,7 @@ namespace BRIVONOR.Toolchain.Extension.Services.RemoteDebug.Handlers
                     }
                     case ControllerMessageType.StartDebugTaskPid:
                     {
-                        re.functionId = 8;
+                        re.functionId = (int)DebugMessageType.StartDebugPid;
                         BackStartDebugPid(re,res );
                         break;
                     }
@@ -219,7 +219,7 @@ namespace BRIVONOR.Toolchain.Extension.Services.RemoteDebug.Handlers
             var tt = new System.IO.MemoryStream();
             ProtoBuf.Serializer.Serialize<DebugTaskInputS>(tt,debugTaskInputS);
             _logger.Info("输入inputline:"+message.inputLine+"serverid:"+7.ToString()+ " pid:"+_pid.ToString()); 
-            var data = UIMessageUtil.PackRequest(7, 7, 0,  tt.ToArray());
+            var data = UIMessageUtil.PackRequest(7, (int)ControllerMessageType.DebugTaskInput, 0,  tt.ToArray());
             if (!_connector.SendData(data)) 
             { _logger.Error("发送数据失败");}
          
@@ -234,7 +234,7 @@ namespace BRIVONOR.Toolchain.Extension.Services.RemoteDebug.Handlers
             startDebugTaskPidS.targetPid = message.targetPid;
             MemoryStream tt = new System.IO.MemoryStream();
             ProtoBuf.Serializer.Serialize<StartDebugTaskPidS>(tt,startDebugTaskPidS);
-            var data =  UIMessageUtil.PackRequest(7, 5, 0, tt.ToArray());
+            var data =  UIMessageUtil.PackRequest(7, (int)ControllerMessageType.StartDebugTaskPid, 0, tt.ToArray());
             _connector.SendData(data);
             
         }
@@ -438,7 +438,7 @@ namespace BRIVONOR.Toolchain.Extension.Services.RemoteDebug.Handlers
             checkTargetFileS.targetFile=_startParam.BoardFilePath;
             MemoryStream tt = new System.IO.MemoryStream();
             ProtoBuf.Serializer.Serialize<CheckTargetFileS>(tt,checkTargetFileS);
-            var data = UIMessageUtil.PackRequest(7, 2, 0,  tt.ToArray());
+            var data = UIMessageUtil.PackRequest(7, (int)ControllerMessageType.CheckTargetFile, 0,  tt.ToArray());
             _connector.SendData(data);
             
         }
@@ -451,7 +451,7 @@ namespace BRIVONOR.Toolchain.Extension.Services.RemoteDebug.Handlers
             stopDebugTaskS.servicesId = 7;
             MemoryStream tt = new System.IO.MemoryStream();
             ProtoBuf.Serializer.Serialize<StopDebugTaskS>(tt,stopDebugTaskS);
-            var data = UIMessageUtil.PackRequest(7, 4, 0,  tt.ToArray());
+            var data = UIMessageUtil.PackRequest(7, (int)ControllerMessageType.StopDebugTask, 0,  tt.ToArray());
             _connector?.SendData(data);
             _logger.Info("发送停止");
             
@@ -479,7 +479,7 @@ namespace BRIVONOR.Toolchain.Extension.Services.RemoteDebug.Handlers
                startDebugTaskS.Parameter = _startParam.ParamerStr;
                MemoryStream tt = new System.IO.MemoryStream();
                ProtoBuf.Serializer.Serialize<StartDebugTaskS>(tt,startDebugTaskS);
-               var data = UIMessageUtil.PackRequest(7,1, 0,  tt.ToArray());
+               var data = UIMessageUtil.PackRequest(7, (int)ControllerMessageType.StartDebugTask, 0,  tt.ToArray());
                _connector.SendData(data);
            }
            else
@@ -506,7 +506,7 @@ namespace BRIVONOR.Toolchain.Extension.Services.RemoteDebug.Handlers
             debugTaskOutputS.taskPid = _pid;
             var tt = new System.IO.MemoryStream();
             ProtoBuf.Serializer.Serialize<DebugTaskOutputS>(tt,debugTaskOutputS);
-            var data = UIMessageUtil.PackRequest(7,6, 0,  tt.ToArray());
+            var data = UIMessageUtil.PackRequest(7, (int)ControllerMessageType.DebugTaskOutput, 0,  tt.ToArray());
             _connector?.SetExtraParam( data, null);
         }
         
@@ -525,7 +525,7 @@ namespace BRIVONOR.Toolchain.Extension.Services.RemoteDebug.Handlers
                 
                 var tt = new System.IO.MemoryStream();
                 ProtoBuf.Serializer.Serialize<DebugTaskStatusS>(tt,debugTaskRunning);
-                var data = UIMessageUtil.PackRequest(7,3, 0,  tt.ToArray());
+                var data = UIMessageUtil.PackRequest(7, (int)ControllerMessageType.DebugTaskStatus, 0,  tt.ToArray());
                 _connector?.SetExtraParam(data, null);
                 //数据心跳一直持续.因此只有关闭调试任务时才关闭..
                 _service?.DataBackEvent(this,UIMessageUtil.PackResponse(request,true,new byte[]{0xAA})); //启动调试成功
@@ -552,7 +552,7 @@ namespace BRIVONOR.Toolchain.Extension.Services.RemoteDebug.Handlers
                 SendTaskOutput();
                 var tt = new System.IO.MemoryStream();
                 ProtoBuf.Serializer.Serialize<DebugTaskStatusS>(tt,debugTaskRunning);
-                var data = UIMessageUtil.PackRequest(7,3, 0,  tt.ToArray());
+                var data = UIMessageUtil.PackRequest(7, (int)ControllerMessageType.DebugTaskStatus, 0,  tt.ToArray());
                 //数据心跳一直持续.因此只有关闭调试任务时才关闭..
                 _connector?.SetExtraParam( data, null);
                 _service?.DataBackEvent(this,UIMessageUtil.PackResponse(request,true,new byte[]{0xAA})); //启动调试成功
