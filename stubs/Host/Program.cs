@@ -38,7 +38,7 @@ namespace Host
         private static string Describe(UIResponse response)
         {
             var type = !response.isSuccess ? typeof(UIErrorMessageR)
-                : response.functionId == 5 ? typeof(GetDebugConfigR)
+                : response.functionId == (int)DebugMessageType.GetDebugConfig ? typeof(GetDebugConfigR)
                 : response.functionId == 10 ? typeof(DebugOutputR) : null;
             try
             {
