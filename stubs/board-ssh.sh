@@ -11,4 +11,5 @@ id board >/dev/null 2>&1 || useradd -m -s /bin/bash board
 echo board:board | chpasswd
 mkdir -p /run/sshd
 ssh-keygen -A
-pgrep -x sshd >/dev/null || /usr/sbin/sshd -o ListenAddress=127.0.0.1 -o PasswordAuthentication=yes
+# Start sshd unless one already listens here: one seen by pgrep may be in another network namespace.
+(exec 3<>/dev/tcp/127.0.0.1/22) 2>/dev/null || /usr/sbin/sshd -o ListenAddress=127.0.0.1 -o PasswordAuthentication=yes
